@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Xml.Linq;
 using Xunit;
 
@@ -25,6 +26,18 @@ namespace FenriVex.Browser.Tests
             new XDocument(new XElement("HostConfig",
                 new XElement("QBBrowserPlatform", keys.Select(k => new XElement(k.key, k.value))))).Save(HostConfigPath);
             Environment.SetEnvironmentVariable("DCE_HOST_CONFIG", HostConfigPath);
+        }
+
+        [DllImport("libc")]
+        static extern int setenv(string name, string value, int overwrite);
+
+        /// <summary>
+        /// Sets a variable for .NET and for the native stand-ins, which read libc's copy.
+        /// </summary>
+        public static void SetVariable(string name, string value)
+        {
+            Environment.SetEnvironmentVariable(name, value);
+            setenv(name, value, 1);
         }
     }
 }

@@ -48,5 +48,21 @@ namespace FenriVex.Browser.Tests
             Assert.True(JToken.DeepEquals(defaults["QBBrowserConfig"], JObject.Parse(adapter.GetQBBrowserConfig())));
             Assert.True(JToken.DeepEquals(defaults["BrowserCoreConfig"], JObject.Parse(adapter.GetBrowserCoreConfig())));
         }
+
+        [Fact]
+        public void EngineConfigFillsHostValues()
+        {
+            HostEnvironment.SetVariable("QB_MAJOR_VERSION", "34");
+            HostEnvironment.SetVariable("QB_USER_AGENT", "Mozilla/5.0 (Windows NT 10.0; WOW64)");
+            HostEnvironment.SetHostConfig(("BrowserEngineConfig", "{'ShowDevTools': 'true'}"));
+            ProxyToQB proxyToQB = new ProxyToQB();
+
+            JObject engineConfig = JObject.Parse(new QBHostConfigAdapter().GetBrowserEngineConfig());
+            Assert.Equal(proxyToQB.GetUserAgentStringRuntime(), (string)engineConfig["UserAgentString"]);
+            Assert.Equal(proxyToQB.GetProductVersion(), (string)engineConfig["ProductVersion"]);
+            Assert.StartsWith("34.0/", (string)engineConfig["ProductVersion"]);
+            Assert.Equal("true", (string)engineConfig["ShowDevTools"]);
+            Assert.Equal("ManagedCommon", (string)engineConfig["SchemaRegistrationDLLs"]);
+        }
     }
 }

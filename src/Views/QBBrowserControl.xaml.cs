@@ -99,7 +99,7 @@ namespace FenriVex.Browser.Views
                                             string strText = Clipboard.GetText(System.Windows.TextDataFormat.Text);
                                             // Replaces the whole text of the focused input rather
                                             // than inserting at the caret.
-                                            obj.innerText = strText;
+                                            ((IHTMLInputElement)obj).value = strText;
                                         }
                                     }
                                 }

@@ -86,9 +86,8 @@ namespace FenriVex.Browser.Views
                         ManagedCommon.Utils.QBURLBundleProxy.GetHelpUrl(hapId, ref helpUrl, "");
 
                         ManagedCommon.Utils.ProxyToQb p = new ManagedCommon.Utils.ProxyToQb();
-                        // The help URL is spliced in unencoded, so any '&' inside it becomes part
-                        // of this command's own query string.
-                        p.ExecQBCommand("qbw:browser?url=" + helpUrl + "&modal=yes");
+                        // The help URL is escaped, so an '&' inside it stays part of the url value.
+                        p.ExecQBCommand("qbw:browser?url=" + Uri.EscapeDataString(helpUrl) + "&modal=yes");
                         break;
                     }
                 default:
@@ -213,7 +212,7 @@ namespace FenriVex.Browser.Views
         /// </summary>
         private bool DisplayMessageGetCanCloseVal(String canCloseMessage)
         {
-            const string defaultMsg = "You've unsaved changes. Do you want to save them before you proceed?";
+            const string defaultMsg = "You've unsaved changes. Do you want to close without saving them?";
             //If there is no message from the can close then display default message to user.
             if (string.IsNullOrWhiteSpace(canCloseMessage))
             {
@@ -276,9 +275,9 @@ namespace FenriVex.Browser.Views
             }
 
             // The starting size is also the minimum, so the user can enlarge the window but never
-            // shrink it below its opening size.
-            this.MinHeight = this.Height;
-            this.MinWidth = this.Width;
+            // shrink it below its opening size. An unset size is NaN, which MinHeight refuses.
+            if (!double.IsNaN(this.Height)) this.MinHeight = this.Height;
+            if (!double.IsNaN(this.Width)) this.MinWidth = this.Width;
             this.Title = ExpandoHelper.getValueFromExpandoObj(options, QBBrowserParam.WINDOWTITLE);
             this.ShowInTaskbar = false;
 

@@ -7,7 +7,11 @@ namespace mshtml
     public interface IHTMLElement
     {
         string tagName { get; }
-        string innerText { get; set; }
+    }
+
+    public interface IHTMLInputElement
+    {
+        string value { get; set; }
     }
 
     public class HTMLDocumentClass

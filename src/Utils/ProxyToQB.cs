@@ -67,14 +67,14 @@ namespace FenriVex.Browser.Utils
 
         public string GetUserAgentStringRuntime()
         {
-            IntPtr pbufner;
+            IntPtr pBuffer;
             // 255 bytes with bufSize set to match; the buffer is freed right after copying the
             // string.
-            pbufner = Marshal.AllocHGlobal(255);
+            pBuffer = Marshal.AllocHGlobal(255);
             uint bufSize = 255;
-            FEATURESBRIDGE.ObtainUserAgentString((uint)11, pbufner, ref bufSize);
-            string userAgentStringRt = Marshal.PtrToStringAnsi(pbufner);
-            Marshal.FreeHGlobal(pbufner);
+            FEATURESBRIDGE.ObtainUserAgentString((uint)11, pBuffer, ref bufSize);
+            string userAgentStringRt = Marshal.PtrToStringAnsi(pBuffer);
+            Marshal.FreeHGlobal(pBuffer);
 
             String sysSign = "mozilla";
             string[] allProds = userAgentStringRt.Split(';');

@@ -27,12 +27,12 @@ namespace FenriVex.Browser.Validators
             validationList.Add(new MandatoryParamValidationRule(QBBrowserParam.AUTHTYPE, authType));
             // Strict comparison, so HEIGHT or WIDTH must be above zero; an absent value still
             // passes.
-            System.Func<int, int, bool> lambdaFunc = delegate (int n1, int n2) { return n1 > n2; };
+            System.Func<int, int, bool> isGreaterThan = delegate (int n1, int n2) { return n1 > n2; };
             if (_windowType == WINDOW_TYPE.MODAL)
             {
                 // Size checks apply only to MODAL windows; other types accept any size text here.
-                validationList.Add(new ComparisionalParamValidator(QBBrowserParam.HEIGHT, "0", lambdaFunc));
-                validationList.Add(new ComparisionalParamValidator(QBBrowserParam.WIDTH, "0", lambdaFunc));
+                validationList.Add(new ComparisionalParamValidator(QBBrowserParam.HEIGHT, "0", isGreaterThan));
+                validationList.Add(new ComparisionalParamValidator(QBBrowserParam.WIDTH, "0", isGreaterThan));
             }
             return validationList;
         }

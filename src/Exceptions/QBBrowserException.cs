@@ -75,7 +75,7 @@ namespace FenriVex.Browser.Exceptions
         }
         private int MakeHResultFromError(QBBrowserErrors error)
         {
-            return MakeHResult((uint)4, (uint)error);
+            return MakeHResult(4, (uint)error);
         }
         private int MakeHResult(uint facility, uint errorNo)
         {

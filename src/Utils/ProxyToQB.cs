@@ -59,10 +59,8 @@ namespace FenriVex.Browser.Utils
         {
             // Format is "major.0/release/SKU", e.g. major 30, release "R5", sku "pro" gives
             // "30.0/R5/PRO".
-            string version = FEATURESBRIDGE.GetQBMajorVersion().ToString() + ".0/"
+            return FEATURESBRIDGE.GetQBMajorVersion().ToString() + ".0/"
                       + FEATURESBRIDGE.GetReleaseString() + "/" + FEATURESBRIDGE.GetActiveSku().ToUpper();
-
-            return version;
         }
 
         public string GetUserAgentStringRuntime()
@@ -72,7 +70,7 @@ namespace FenriVex.Browser.Utils
             // string.
             pBuffer = Marshal.AllocHGlobal(255);
             uint bufSize = 255;
-            FEATURESBRIDGE.ObtainUserAgentString((uint)11, pBuffer, ref bufSize);
+            FEATURESBRIDGE.ObtainUserAgentString(11, pBuffer, ref bufSize);
             string userAgentStringRt = Marshal.PtrToStringAnsi(pBuffer);
             Marshal.FreeHGlobal(pBuffer);
 
@@ -114,7 +112,7 @@ namespace FenriVex.Browser.Utils
             {
                 // Exceptions from the native call, such as a missing DLL, are swallowed and
                 // reported as false.
-                isSucceed = (FEATURESBRIDGE.StartWorksExecuteQBCommand(qbCommand) == 1) ? true : false;
+                isSucceed = FEATURESBRIDGE.StartWorksExecuteQBCommand(qbCommand) == 1;
             }
             catch (Exception e)
             {

@@ -74,8 +74,7 @@ namespace FenriVex.Browser.Utils
             // Parses the whole default JSON on every call, so each caller gets a fresh object and
             // merging into it never alters the built-in defaults. Returns null when the key is
             // missing or is not an object.
-            JObject defaultSectionConfig = JObject.Parse(_defaultJSON)[key] as JObject;
-            return defaultSectionConfig;
+            return JObject.Parse(_defaultJSON)[key] as JObject;
         }
         /// <summary>
         /// This method replaced the keys passed in dictionary in the orignalstring and 

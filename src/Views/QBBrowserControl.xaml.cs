@@ -260,8 +260,7 @@ namespace FenriVex.Browser.Views
 
         private UserControl getSomeThingWentWrongUserControl()
         {
-            SomethingWentWrong noRealmAccessCtrl = new SomethingWentWrong();
-            return noRealmAccessCtrl;
+            return new SomethingWentWrong();
         }
 
         private UserControl GetBrowserCoreControl(ExpandoObject obj)
